@@ -1,6 +1,7 @@
 // Does Windows Installer's part, which can't run here, and no more:
-//   Example.exe ahc PROGRAM [ARGS]
+//   Example.exe ahc PROGRAM [ARGS] | install | uninstall
 using System;
+using System.Collections;
 using System.Linq;
 using InstallerCustomAction;
 using Microsoft.Deployment.WindowsInstaller;
@@ -18,5 +19,13 @@ static class Program
             foreach (var name in new[] { "AHC_RESULT", "AHC_RESULT1", "AHC_RESULT2" })
                 Console.WriteLine(name + "=" + session[name]);
         }
+        else if (args[0] == "install")
+        {
+            var state = new Hashtable();
+            var installer = new CustomAction();
+            installer.Install(state);
+            installer.Commit(state);
+        }
+        else if (args[0] == "uninstall") new CustomAction().Uninstall(new Hashtable());
     }
 }

@@ -41,6 +41,7 @@ namespace InstallerCustomAction
 		public override void Uninstall(IDictionary state)
 		{
 			base.Uninstall(state);
+			DelFirewallRuleForSSDPSRV();
 		}
 		private DialogResult ShowMessageBox(string text, MessageBoxButtons buttons,
 											MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
