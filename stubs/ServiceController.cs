@@ -1,4 +1,4 @@
-// Stand-in for Windows' service manager, which Mono lacks: a service's start mode is read from
+// Stand-in for Windows' service manager (Mono lacks StartType): a service's start mode is read from
 // $STUBS_STATE/NAME, as stubs/sc writes it (boot, system, auto, demand or disabled).
 using System;
 using System.IO;
