@@ -58,9 +58,10 @@ namespace InstallerCustomAction
 					if (service.StartType == ServiceStartMode.Automatic) return;
 				}
 			}
-			catch (ArgumentException)
+			catch (Exception e) when (e is ArgumentException || e is InvalidOperationException)
 			{
-				// An ArgumentException skips both the prompt and the change.
+				// An ArgumentException, or a service that is not present (InvalidOperationException),
+				// skips both the prompt and the change.
 				return;
 			}
 

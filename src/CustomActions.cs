@@ -45,7 +45,7 @@ namespace InstallerCustomAction
             // ExitCode throws until the process has exited, so this wait must stay before reading
             // it.
             process.WaitForExit();  // <-- Optional if you want program running until your install/uninstall has finished
-            return process.ExitCode;
+            using (process) return process.ExitCode;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for Windows' service manager (Mono lacks StartType): a service's start mode is read from
-// $STUBS_STATE/NAME, as stubs/sc writes it (boot, system, auto, demand or disabled).
+// $STUBS_STATE/NAME, as stubs/sc writes it (boot, system, auto, demand or disabled); with no such file
+// the service is not present.
 using System;
 using System.IO;
 
@@ -17,7 +18,9 @@ namespace System.ServiceProcess
 		{
 			get
 			{
-				var mode = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("STUBS_STATE"), name_)).Trim();
+				var path = Path.Combine(Environment.GetEnvironmentVariable("STUBS_STATE"), name_);
+				if (!File.Exists(path)) throw new InvalidOperationException("Service " + name_ + " was not found.");
+				var mode = File.ReadAllText(path).Trim();
 				return (ServiceStartMode)Array.IndexOf(new[] { "boot", "system", "auto", "demand", "disabled" }, mode);
 			}
 		}

@@ -17,10 +17,10 @@ public class CustomActionTests : IDisposable
 
     private string Read(string name) { return File.ReadAllText(Path.Combine(state, name)).Trim(); }
 
-    // Runs Install with SSDPSRV in the given mode, answering the prompt, if one is shown.
+    // Runs Install with SSDPSRV in the given mode (null: not present), answering the prompt, if one is shown.
     private void Install(string mode, DialogResult answer)
     {
-        File.WriteAllText(Path.Combine(state, "SSDPSRV"), mode);
+        if (mode != null) File.WriteAllText(Path.Combine(state, "SSDPSRV"), mode);
         var timer = new Timer { Interval = 200 };
         timer.Tick += (s, e) =>
         {
@@ -45,10 +45,12 @@ public class CustomActionTests : IDisposable
         Assert.Equal(mode, Read("SSDPSRV"));
     }
 
-    [Fact]
-    public void InstallDoesNotAskWhenSsdpAlreadyStartsAutomatically()
+    [Theory]
+    [InlineData("auto")]
+    [InlineData(null)]
+    public void InstallDoesNotAskWhenSsdpAlreadyStartsAutomaticallyOrIsNotPresent(string mode)
     {
-        Install("auto", DialogResult.Yes);
+        Install(mode, DialogResult.Yes);
 
         Assert.False(prompted);
         Assert.Equal("firewall set service type=UPNP mode=ENABLE scope=ALL", Read("netsh.log"));
