@@ -1,6 +1,5 @@
 using Microsoft.Deployment.WindowsInstaller;
 using System;
-using System.Runtime.InteropServices;
 
 namespace InstallerCustomAction
 {
