@@ -14,8 +14,7 @@ namespace InstallerCustomAction
 
             string curdir = System.Environment.CurrentDirectory;
 
-            System.Diagnostics.Process p = System.Diagnostics.Process.GetCurrentProcess();
-            string str = p.MainModule.FileName;
+            string curexe = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 
             session.Log("Custom Action Run AHC");
             int iRet = RunProcess(InstallApp, InstallArgs);
@@ -25,7 +24,7 @@ namespace InstallerCustomAction
             else session["AHC_RESULT"] = "FAIL";
 
             session["AHC_RESULT1"] = curdir;
-            session["AHC_RESULT2"] = str;
+            session["AHC_RESULT2"] = curexe;
             // Always reports success, even when the helper fails, so the install keeps going; the
             // installer reacts to AHC_RESULT instead.
             return ActionResult.Success;
